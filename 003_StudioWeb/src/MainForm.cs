@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using Welnevex;
+using quariVel;
 using System.Windows.Forms;
 using Studio_No_HBE;
 using System.Security.Cryptography;
@@ -507,7 +507,7 @@ namespace StudioWeb
             if (ParametriRigaComando(_args) == true && datiPost != null)
             {                
                 // The user name and password come from arguments 2 and 3.
-                ApiWrapper Api = new ApiWrapper("https://app.cloudoc.it", NomeUtente, Password);
+                ApiWrapper Api = new ApiWrapper(Properties.Settings.Default.UrlArchivio, NomeUtente, Password);
                 // The doc_type decides the call, in any case: CU goes to certification, DPE to
                 // personal documents, DAZ to company documents, and any other value to the payroll
                 // upload.

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace quariVel
 {
-    class ApiWrapper
+    partial class ApiWrapper
     {
         public string Username { get; private set; }
 

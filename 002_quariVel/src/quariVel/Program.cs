@@ -1,5 +1,6 @@
 using mivoLia;
 using System;
+using System.Configuration;
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
@@ -15,7 +16,8 @@ namespace quariVel
         {
             try
             {
-                ApiWrapper apiWrapper = new ApiWrapper("https://api.servizio.example/", "<API_USERNAME>", "<API_PASSWORD>");
+                string urlServizio = ConfigurationManager.AppSettings["UrlServizio"];
+                ApiWrapper apiWrapper = new ApiWrapper(urlServizio, "<API_USERNAME>", "<API_PASSWORD>");
                 string username = args[0];
                 string temaUI;
                 if (args[3] == "1")
@@ -70,7 +72,7 @@ namespace quariVel
                     if (TestaUser(apiWrapper, username))
                     {
                         string password = args[1];
-                        ApiWrapper apiWrapperUser = new ApiWrapper("https://api.servizio.example/", username, password);
+                        ApiWrapper apiWrapperUser = new ApiWrapper(urlServizio, username, password);
 
                         string raccCcnlTema = "";
 

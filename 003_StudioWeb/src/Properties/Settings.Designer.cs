@@ -12,5 +12,14 @@ namespace StudioWeb.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://app.cloudoc.it")]
+        public string UrlArchivio {
+            get {
+                return ((string)(this["UrlArchivio"]));
+            }
+        }
     }
 }
