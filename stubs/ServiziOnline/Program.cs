@@ -17,6 +17,7 @@ namespace ServiziOnline
     static class Program
     {
         static readonly ConcurrentDictionary<string, string> utentiPerToken = new ConcurrentDictionary<string, string>();
+        static readonly string[] archivi = { "api/documenti/certificazioni", "api/documenti/personali", "api/documenti/aziendali", "api/documenti/cedolini" };
         static string cartella;
 
         static void Main(string[] args)
@@ -87,9 +88,9 @@ namespace ServiziOnline
                 Console.WriteLine("CheckIsUtente " + dati["UsernameUser"]);
                 Rispondi(context, false);
             }
-            else if (percorso.StartsWith("api/documenti/") && percorso.IndexOf('/', "api/documenti/".Length) == -1)
+            else if (Array.IndexOf(archivi, percorso) != -1)
             {
-                string tipo = percorso.Substring("api/documenti/".Length);
+                string tipo = percorso.Substring(percorso.LastIndexOf('/') + 1);
                 string destinazione = Path.Combine(cartella, utenteToken, tipo);
                 string nomeFile = Path.GetFileName((string)dati["FileAllegato"]);
                 Directory.CreateDirectory(destinazione);
