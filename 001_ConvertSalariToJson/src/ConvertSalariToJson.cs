@@ -99,6 +99,7 @@ namespace ConvertSalariToJson
         public int? Sal100PercRidZoneMontane { get; set; }
         public int? Sal100PercRidZoneSvant { get; set; }
         public string Sal100Filler { get; set; }
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<Record100Colonne> Rec100Col { get; set; }
         public string Sal100Filler3 { get; set; }
         public int? Sal100TotQuadraturaPi { get; set; }
@@ -121,9 +122,8 @@ namespace ConvertSalariToJson
             Sal100Filler = "";
             Rec100Col = new List<Record100Colonne>();
             // Every company record starts with exactly two wage columns, so the JSON always
-            // carries both column slots even when only one is filled. Json.NET reuses a list that
-            // already exists when it deserializes, so incoming columns are appended after these
-            // two defaults rather than replacing them.
+            // carries both column slots even when only one is filled. Json.NET replaces this list
+            // when it deserializes, so incoming columns take the place of these two defaults.
             for (int x = 0; x < 2; x++)
             {
                 Rec100Col.Add(new Record100Colonne());
@@ -155,9 +155,13 @@ namespace ConvertSalariToJson
         public int? Sal100RetrTotCampoA { get; set; }
         public int? Sal100QuoteEsenCampoB { get; set; }
         public int? Sal100RetSilAsbCampoC { get; set; }
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<Record100ColonneScontoReg> Rec100ColScontoReg { get; set; }
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<Record100ColonneScontoRata> Rec100ColScontoRata { get; set; }
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<Record100ColonneEsenz100> Rec100ColEsenz100 { get; set; }
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<Record100ColonneEsenz> Rec100ColEsenz { get; set; }
         public string Sal100Filler1 { get; set; }
 

@@ -64,8 +64,10 @@ namespace ConvertSalariToJson
                 CreaSupporto(jsonModel, fi.Directory.FullName);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.Error.WriteLine(ex.Message);
+                Environment.ExitCode = 1;
             }
 
         }
@@ -328,7 +330,7 @@ namespace ConvertSalariToJson
 
             // This takes the total from a fixed position after both columns, so a record 100 line
             // must have at least 161 pipe-separated tokens. A shorter line throws
-            // IndexOutOfRangeException, and Main swallows it, so no zip is written.
+            // IndexOutOfRangeException, and Main reports it and exits with 1, so no zip is written.
             rec100.Sal100TotQuadraturaPi = ConvertToInt(tokens[160]);
 
             listaRec100.Add(rec100);

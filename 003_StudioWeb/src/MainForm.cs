@@ -238,6 +238,11 @@ namespace StudioWeb
             #region "Recupero riga di comandi"
             // The arguments are positional: 1 server, 2 user name, 3 password, 4 interface or
             // path, 5 path of the description file.
+            if (args.Length < 6)
+            {
+                MessageBox.Show("Argomenti mancanti per il comando: " + args[0]);
+                return false;
+            }
             NomeServer = args[1];
             NomeUtente = args[2].ToString();
             Password = args[3].ToString();

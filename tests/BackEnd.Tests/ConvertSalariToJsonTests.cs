@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using ConvertSalariToJson;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -109,6 +111,22 @@ namespace BackEnd.Tests
             Assert.Equal(15, (int)foglio["AnagraficaDitta"]["PercentualeRiduzioneZoneSvantaggiate"]);
             Assert.Equal(JTokenType.Null, foglio["ColonnaUno"]["QuoteParzialmenteEsentiB"].Type);
             Assert.Equal(500, (int)foglio["ColonnaDue"]["QuoteParzialmenteEsentiB"]);
+        }
+
+        [Fact]
+        public void RecordRilettoDaJsonTieneColonneESlotSenzaDoppioni()
+        {
+            var record = new Record100();
+            record.Rec100Col[0].Sal100CodicePat = 111;
+            record.Rec100Col[1].Sal100CodicePat = 222;
+            record.Rec100Col[0].Rec100ColEsenz[0].Sal100TipoQuoteEsenz = "B";
+
+            var riletto = JsonConvert.DeserializeObject<Record100>(JsonConvert.SerializeObject(record));
+
+            Assert.Equal(new int?[] { 111, 222 }, riletto.Rec100Col.Select(c => c.Sal100CodicePat));
+            var colonna = riletto.Rec100Col[0];
+            Assert.Equal(new[] { 3, 3, 4, 26 }, new[] { colonna.Rec100ColScontoReg.Count, colonna.Rec100ColScontoRata.Count, colonna.Rec100ColEsenz100.Count, colonna.Rec100ColEsenz.Count });
+            Assert.Equal("B", colonna.Rec100ColEsenz[0].Sal100TipoQuoteEsenz);
         }
 
         [Theory]

@@ -116,7 +116,7 @@ namespace quariVel
             var hashemail = CalculateMd5Hash("<HASH_KEY>" + apiWrapper.Username + apiWrapper.Token + date);
 
 
-            System.Diagnostics.Process.Start(Decode(apiWrapper.BaseUrl + "LoginExt") + "?t=" + hashemail + "&u=" + apiWrapper.Username + "&d=" + date + "&token=" + apiWrapper.Token + "&redirectUrl=" + escapedRedirectUrl);
+            System.Diagnostics.Process.Start(Decode(apiWrapper.BaseUrl + "LoginExt") + "?t=" + hashemail + "&u=" + HttpUtility.UrlEncode(apiWrapper.Username) + "&d=" + date + "&token=" + apiWrapper.Token + "&redirectUrl=" + escapedRedirectUrl);
 
         }
 
