@@ -148,10 +148,10 @@ namespace ConvertSalariToJson
             {
                 TipoRecord = "010",
                 AnnoCompetenza = (int)record010.Sal010Anno,
-                TotaleRecordComplessivi = (int)record010.Sal010TotaleRecCompl.GetValueOrDefault(),
-                TotaleRecordRetributivi = (int)record010.Sal010TotRecRetr.GetValueOrDefault(),
-                TotaleRecordSupplementari = (int)record010.Sal010TotRecSuppl.GetValueOrDefault(),
-                TotaleQuadratura = (int)record010.Sal010TotQuadraP1.GetValueOrDefault(),
+                TotaleRecordComplessivi = record010.Sal010TotaleRecCompl.GetValueOrDefault(),
+                TotaleRecordRetributivi = record010.Sal010TotRecRetr.GetValueOrDefault(),
+                TotaleRecordSupplementari = record010.Sal010TotRecSuppl.GetValueOrDefault(),
+                TotaleQuadratura = record010.Sal010TotQuadraP1.GetValueOrDefault(),
                 NominativoRagioneSociale = record010.Sal010NomeConsul,
                 CodiceFiscale = record010.Sal010CodFisConsul,
                 Indirizzo = record010.Sal010IndirConsul,
@@ -201,7 +201,7 @@ namespace ConvertSalariToJson
 
                 foglioSalari.DatiFinali = new DatiFinali
                 {
-                    QuadraturaPerFoglio = (int)rec100.Sal100TotQuadraturaPi.GetValueOrDefault()
+                    QuadraturaPerFoglio = rec100.Sal100TotQuadraturaPi.GetValueOrDefault()
                 };
 
                 FoglioSalari f = foglioSalari;
@@ -226,16 +226,16 @@ namespace ConvertSalariToJson
 
         private static void ValorizzaColJson(Colonna colonnajSon, Record100Colonne col1)
         {
-            colonnajSon.CodicePat = (int)col1.Sal100CodicePat.GetValueOrDefault();
+            colonnajSon.CodicePat = col1.Sal100CodicePat.GetValueOrDefault();
             colonnajSon.ControcodicePat = string.Format("{0:00}", col1.Sal100ControCodPat);
             colonnajSon.VoceDiTariffa = col1.Sal100CodVoceTariffa.ToString();
             colonnajSon.GestioneInquadramento = col1.Sal100Inquadramento.ToString();
             colonnajSon.DataDal = col1.Sal100DataDal;
             colonnajSon.DataAl = col1.Sal100DataAl;
-            colonnajSon.RetribuzioniTotaliA = (int)col1.Sal100RetrTotCampoA.GetValueOrDefault();
+            colonnajSon.RetribuzioniTotaliA = col1.Sal100RetrTotCampoA.GetValueOrDefault();
             // A zero amount is mapped to null, the same as a missing one, so the field is left out
             // or written as null rather than 0.
-            colonnajSon.QuoteParzialmenteEsentiB = (col1.Sal100QuoteEsenCampoB == 0 ? (int?)null : col1.Sal100QuoteEsenCampoB);
+            colonnajSon.QuoteParzialmenteEsentiB = (col1.Sal100QuoteEsenCampoB == 0 ? null : col1.Sal100QuoteEsenCampoB);
 
             colonnajSon.ScontiRegolazione = new List<ScontoRegolazione>();
             colonnajSon.ScontiRata = new List<ScontoRata>();
