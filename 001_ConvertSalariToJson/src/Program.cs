@@ -204,70 +204,65 @@ namespace ConvertSalariToJson
                     QuadraturaPerFoglio = rec100.Sal100TotQuadraturaPi.GetValueOrDefault()
                 };
 
-                FoglioSalari f = foglioSalari;
-
                 // DecodificaRiga100 always adds exactly two columns, so index 1 exists whenever
                 // the count is above zero.
                 if (rec100.Rec100Col.Count > 0)
                 {
-                    Record100Colonne col1 = rec100.Rec100Col[0];
+                    ValorizzaColJson(foglioSalari.ColonnaUno, rec100.Rec100Col[0]);//Colonna Uno
 
-                    ValorizzaColJson(f.ColonnaUno, col1);//Colonna Uno
-
-                    col1 = rec100.Rec100Col[1];
-                    ValorizzaColJson(f.ColonnaDue, col1);//Colonna Due
+                    ValorizzaColJson(foglioSalari.ColonnaDue, rec100.Rec100Col[1]);//Colonna Due
                 }
 
-                _telematico.FogliSalari.Add(f);
+                _telematico.FogliSalari.Add(foglioSalari);
             }
 
             return _telematico;
         }
 
-        private static void ValorizzaColJson(Colonna colonnajSon, Record100Colonne col1)
+        private static void ValorizzaColJson(Colonna colonnaJson, Record100Colonne col)
         {
-            colonnajSon.CodicePat = col1.Sal100CodicePat.GetValueOrDefault();
-            colonnajSon.ControcodicePat = string.Format("{0:00}", col1.Sal100ControCodPat);
-            colonnajSon.VoceDiTariffa = col1.Sal100CodVoceTariffa.ToString();
-            colonnajSon.GestioneInquadramento = col1.Sal100Inquadramento.ToString();
-            colonnajSon.DataDal = col1.Sal100DataDal;
-            colonnajSon.DataAl = col1.Sal100DataAl;
-            colonnajSon.RetribuzioniTotaliA = col1.Sal100RetrTotCampoA.GetValueOrDefault();
+            colonnaJson.CodicePat = col.Sal100CodicePat.GetValueOrDefault();
+            colonnaJson.ControcodicePat = string.Format("{0:00}", col.Sal100ControCodPat);
+            colonnaJson.VoceDiTariffa = col.Sal100CodVoceTariffa.ToString();
+            colonnaJson.GestioneInquadramento = col.Sal100Inquadramento.ToString();
+            colonnaJson.DataDal = col.Sal100DataDal;
+            colonnaJson.DataAl = col.Sal100DataAl;
+            colonnaJson.RetribuzioniTotaliA = col.Sal100RetrTotCampoA.GetValueOrDefault();
             // A zero amount is mapped to null, the same as a missing one, so the field is left out
             // or written as null rather than 0.
-            colonnajSon.QuoteParzialmenteEsentiB = (col1.Sal100QuoteEsenCampoB == 0 ? null : col1.Sal100QuoteEsenCampoB);
+            colonnaJson.QuoteParzialmenteEsentiB = (col.Sal100QuoteEsenCampoB == 0 ? null : col.Sal100QuoteEsenCampoB);
 
-            colonnajSon.ScontiRegolazione = new List<ScontoRegolazione>();
-            colonnajSon.ScontiRata = new List<ScontoRata>();
-            colonnajSon.QuoteParzialmenteEsenti = new List<QuotaParzEsente>();
+            colonnaJson.ScontiRegolazione = new List<ScontoRegolazione>();
+            colonnaJson.ScontiRata = new List<ScontoRata>();
+            colonnaJson.QuoteParzialmenteEsenti = new List<QuotaParzEsente>();
 
-            foreach (Record100ColonneScontoReg ScRegol in col1.Rec100ColScontoReg)
+            foreach (Record100ColonneScontoReg ScRegol in col.Rec100ColScontoReg)
             {
                 // A discount slot is skipped only when both its code and its amount are null or
                 // zero. A code with zero pay, or pay with no code, is still emitted.
                 if ((ScRegol.Sal100TipoScontoReg == 0 || ScRegol.Sal100TipoScontoReg == null) && (ScRegol.Sal100RetScontoRegPi == null || ScRegol.Sal100RetScontoRegPi == 0))
                     continue;
 
-                colonnajSon.ScontiRegolazione.Add(new ScontoRegolazione
+                colonnaJson.ScontiRegolazione.Add(new ScontoRegolazione
                 {
                     CodiceScontoReg = ScRegol.Sal100TipoScontoReg.ToString(),
                     RetribuzioneScontoReg = ScRegol.Sal100RetScontoRegPi.GetValueOrDefault()
                 });
             }
 
-            foreach (Record100ColonneScontoRata ScRata in col1.Rec100ColScontoRata)
+            foreach (Record100ColonneScontoRata ScRata in col.Rec100ColScontoRata)
             {
                 if ((ScRata.Sal100TipoScontoRat == 0 || ScRata.Sal100TipoScontoRat == null) && (ScRata.Sal100RetScontoRatPi == null || ScRata.Sal100RetScontoRatPi == 0))
                     continue;
 
-                colonnajSon.ScontiRata.Add(new ScontoRata
+                colonnaJson.ScontiRata.Add(new ScontoRata
                 {
                     CodiceScontoRat = ScRata.Sal100TipoScontoRat.ToString(),
                     RetribuzioneScontoRat = ScRata.Sal100RetScontoRatPi.GetValueOrDefault()
                 });
             }
 
-            foreach (Record100ColonneEsenz esenz in col1.Rec100ColEsenz)
+            foreach (Record100ColonneEsenz esenz in col.Rec100ColEsenz)
             {
                 // The nested ifs behave like a single AND: the slot is skipped only when the code
                 // is blank or "0" and the amount is null or zero.
@@ -275,7 +270,7 @@ namespace ConvertSalariToJson
                     if (esenz.Sal100RetQuoteEsenPi == null || esenz.Sal100RetQuoteEsenPi == 0)
                         continue;
 
-                colonnajSon.QuoteParzialmenteEsenti.Add(new QuotaParzEsente
+                colonnaJson.QuoteParzialmenteEsenti.Add(new QuotaParzEsente
                 {
                     CodiceQuotaEsente = esenz.Sal100TipoQuoteEsenz,
                     RetribuzioneQuotaEsente = esenz.Sal100RetQuoteEsenPi.GetValueOrDefault()
