@@ -60,8 +60,7 @@ namespace quariVel
 
                 string request = args[2];
                 CcnlZenlario.CercaDescCcnl(request);
-                string ccnlZenlario = "";
-                ccnlZenlario = CcnlZenlario.CercaCodiceCcnl(request);
+                string ccnlZenlario = CcnlZenlario.CercaCodiceCcnl(request);
 
                 if (string.IsNullOrEmpty(ccnlZenlario) || String.IsNullOrWhiteSpace(ccnlZenlario))
                 {
@@ -74,9 +73,7 @@ namespace quariVel
                         string password = args[1];
                         ApiWrapper apiWrapperUser = new ApiWrapper(urlServizio, username, password);
 
-                        string raccCcnlTema = "";
-
-                        raccCcnlTema = "/raccoltaCcnl?idc=" + ccnlZenlario;
+                        string raccCcnlTema = "/raccoltaCcnl?idc=" + ccnlZenlario;
                         if (temaUI != "noTema")
                         {
                             raccCcnlTema += "&t[]=" + temaUI;
@@ -104,14 +101,11 @@ namespace quariVel
         private static void LoginAutomaticaRedirectCcnl(ApiWrapper apiWrapper, string raccCcnl)
         {
 
-            string url = raccCcnl;
-
-
 
             var date = DateTime.Now.ToString("yyyyMMddHHmm");
 
 
-            var escapedRedirectUrl = HttpUtility.UrlEncode(url);
+            var escapedRedirectUrl = HttpUtility.UrlEncode(raccCcnl);
 
             var hashemail = CalculateMd5Hash("<HASH_KEY>" + apiWrapper.Username + apiWrapper.Token + date);
 
