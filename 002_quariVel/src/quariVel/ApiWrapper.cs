@@ -71,9 +71,9 @@ namespace quariVel
             if (parameters != null)
             {
                 request.ContentLength = Encoding.UTF8.GetByteCount(body);
-                using (var read = new StreamWriter(request.GetRequestStream()))
+                using (var write = new StreamWriter(request.GetRequestStream()))
                 {
-                    read.Write(body);
+                    write.Write(body);
                 }
             }
             var response = (request.GetResponse()) as HttpWebResponse;
