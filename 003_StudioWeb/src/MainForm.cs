@@ -151,10 +151,8 @@ namespace StudioWeb
         /// <param name="NomeDocumento">Nome completo del documento o dei documenti, indicandoli separati da ;</param>
         private void FtpUploadDocument(string NomeDocumento)
         {
-            string PathPerFtp = String.Empty;
-
             // Creazione del path per invio di FTP
-            PathPerFtp = CreaPercorso();
+            string PathPerFtp = CreaPercorso();
             // A non-zero port is appended to the server name in the same way as for the HTTP
             // commands.
             if (NumeroPorta != 0)
@@ -244,8 +242,8 @@ namespace StudioWeb
                 return false;
             }
             NomeServer = args[1];
-            NomeUtente = args[2].ToString();
-            Password = args[3].ToString();
+            NomeUtente = args[2];
+            Password = args[3];
             NomeInterfaccia = args[4];
             
             if(CurrentCommandType == CommandType.Post)
@@ -314,9 +312,7 @@ namespace StudioWeb
             // that is absent makes IndexOf return -1 and Substring throw. For example,
             // "doc_type":"CU", gives CU.
             string Token = StringaComando.Substring(StringaComando.IndexOf("\"file_name\":\""));
-            // This literal has the same length as "\"file_name\":\"", so the skip lands right
-            // after the opening quote of the value.
-            Token = Token.Substring("\"file_name\"\":".Length);
+            Token = Token.Substring("\"file_name\":\"".Length);
             string Valore = Token.Substring(0, Token.IndexOf("\",")); 
             datiPost.FileAllegato = Valore;
 
